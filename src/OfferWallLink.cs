@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class OfferWallLink : MonoBehaviour {
+
+	[SerializeField]
+	public string  appLink;
+	
+	public void GetApp(){
+		string linkPackage = string.Empty;
+		
+		linkPackage = "market://details?"+appLink.Split('?')[1];
+
+		Debug.Log(linkPackage);
+		
+		if(!string.IsNullOrEmpty(linkPackage)){
+			Application.OpenURL(linkPackage);
+		}
+		else{
+			Application.OpenURL(appLink);
+		}
+	}
+
+}
