@@ -129,7 +129,7 @@ public class FacebookNativeAd : MonoBehaviour
             return;
         }
 
-        NativeAd nativeAd = new NativeAd("YOUR_FACEBOOK_PLACEMENT_ID");
+        NativeAd nativeAd = new NativeAd(placementID);
         this.nativeAd = nativeAd;
 
         nativeAd.RegisterGameObjectForImpression(gameObject, new Button[] { callToActionButton });

@@ -1,0 +1,116 @@
+// Replacement for the cross-promotion server (a stand-in, not the real one).
+// The game reaches it through the http_proxy environment variable: it answers plain
+// HTTP GET requests (absolute-URI or origin-form) by serving the files found under the
+// output folder's content/ directory, and refuses CONNECT (https) with 502 Bad Gateway.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+public class PromoServer : IDisposable
+{
+	private readonly TcpListener listener;
+	private readonly CancellationTokenSource stop = new CancellationTokenSource();
+	private readonly string contentRoot =
+		Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "content")) + Path.DirectorySeparatorChar;
+
+	public PromoServer(int port)
+	{
+		listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		Task.Run(AcceptLoop);
+	}
+
+	public void Dispose()
+	{
+		if (stop.IsCancellationRequested) return;
+		stop.Cancel();
+		listener.Stop();
+	}
+
+	private async Task AcceptLoop()
+	{
+		while (!stop.IsCancellationRequested)
+		{
+			TcpClient client;
+			try { client = await listener.AcceptTcpClientAsync(stop.Token); }
+			catch (Exception) { return; } // listener stopped
+			_ = Task.Run(() => Handle(client));
+		}
+	}
+
+	private void Handle(TcpClient client)
+	{
+		using (client)
+		{
+			try
+			{
+				NetworkStream stream = client.GetStream();
+				stream.ReadTimeout = 10000;
+				var reader = new StreamReader(stream, Encoding.ASCII, false, 1024, true);
+				string requestLine = reader.ReadLine();
+				if (string.IsNullOrEmpty(requestLine)) return;
+				string header;
+				while (!string.IsNullOrEmpty(header = reader.ReadLine())) { } // headers are not needed
+				string[] parts = requestLine.Split(' ');
+				string method = parts[0].ToUpperInvariant();
+				if (method == "CONNECT") { Send(stream, "502 Bad Gateway", "text/plain", Encoding.ASCII.GetBytes("no tunnelling here\n")); return; }
+				if (method != "GET" || parts.Length < 2) { Send(stream, "405 Method Not Allowed", "text/plain", Encoding.ASCII.GetBytes("only GET\n")); return; }
+				string file = MapToFile(parts[1]);
+				if (file == null || !File.Exists(file)) { Send(stream, "404 Not Found", "text/plain", Encoding.ASCII.GetBytes("not found\n")); return; }
+				Send(stream, "200 OK", ContentType(file), File.ReadAllBytes(file));
+			}
+			catch (Exception) { } // broken or timed-out connection: just drop it
+		}
+	}
+
+	// Turns the request target into a file under content/, or null when it does not belong there.
+	private string MapToFile(string target)
+	{
+		string path = target;
+		if (Uri.TryCreate(target, UriKind.Absolute, out Uri uri) && (uri.Scheme == "http" || uri.Scheme == "https"))
+			path = uri.AbsolutePath;
+		int cut = path.IndexOfAny(new[] { '?', '#' });
+		if (cut >= 0) path = path.Substring(0, cut);
+		path = Uri.UnescapeDataString(path);
+		if (!path.StartsWith("/content/", StringComparison.Ordinal)) return null;
+		string relative = path.Substring("/content/".Length);
+		foreach (string segment in relative.Split('/', '\\'))
+			if (segment == "..") return null;
+		string full = Path.GetFullPath(Path.Combine(contentRoot, relative.Replace('/', Path.DirectorySeparatorChar)));
+		return full.StartsWith(contentRoot, StringComparison.Ordinal) ? full : null;
+	}
+
+	private static string ContentType(string file)
+	{
+		switch (Path.GetExtension(file).ToLowerInvariant())
+		{
+			case ".xml": return "text/xml";
+			case ".png": return "image/png";
+			default: return "application/octet-stream";
+		}
+	}
+
+	private static void Send(Stream stream, string status, string contentType, byte[] body)
+	{
+		string head = "HTTP/1.1 " + status + "\r\nContent-Type: " + contentType +
+			"\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
+		byte[] headBytes = Encoding.ASCII.GetBytes(head);
+		stream.Write(headBytes, 0, headBytes.Length);
+		stream.Write(body, 0, body.Length);
+		stream.Flush();
+	}
+
+	static void Main(string[] args)
+	{
+		int port = args.Length > 0 ? int.Parse(args[0]) : 8765;
+		using (new PromoServer(port))
+		{
+			Console.WriteLine("promotion server on 127.0.0.1:" + port);
+			Thread.Sleep(Timeout.Infinite);
+		}
+	}
+}
