@@ -130,7 +130,7 @@ public static class Scenes
         view.gridLayout = list.AddComponent<GridLayoutGroup>();
         view.scrollContent = (RectTransform)list.transform;
         view.item = Off(OfferItem(null, "OfferWallItem", "https://play.google.com/store/apps/details?id=com.example.sample.item"));
-        OfferItem(list.transform, "TabButton1", "https://play.google.com/store/apps/details?id=com.example.sample.one");
+        OfferItem(list.transform, "TabButton1", "https://play.google.com/store/apps/details?id=com.example.sample.puzzle");
         OfferItem(list.transform, "TabButton2", "https://play.google.com/store/apps/details?id=com.example.sample.two");
     }
 

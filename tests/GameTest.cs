@@ -48,6 +48,7 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Load("Intro");
         if (scene != null) EngineHost.Load(scene);
+        EngineHost.Frame();
     }
 
     protected static T Get<T>(string path) { return EngineHost.Find(path).GetComponent<T>(); }
