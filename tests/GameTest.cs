@@ -39,8 +39,10 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        string[] errors = EngineHost.errors.ToArray();
         EngineHost.Reset();
         File.Delete(prefs);
+        Assert.Empty(errors);
     }
 
     /// <summary>Loads the first scene with the managers, then the scene asked for.</summary>
