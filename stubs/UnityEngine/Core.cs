@@ -62,7 +62,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -197,28 +196,20 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { EngineHost.invokes.Add(new EngineHost.Pending(this, methodName, EngineHost.now + time)); }
         public void CancelInvoke() { EngineHost.invokes.RemoveAll(p => p.owner == (object)this); }
         public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(p => p.owner == (object)this && p.method == methodName); }
-        public bool IsInvoking(string methodName) { return EngineHost.invokes.Any(p => p.owner == (object)this && p.method == methodName); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = EngineHost.Method(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
-        }
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)EngineHost.Method(GetType(), methodName).Invoke(this, null)); }
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = this, routine = routine, methodName = methodName };
+            var c = new Coroutine { owner = this, routine = routine };
             EngineHost.coroutines.Add(c);
             EngineHost.Step(c);
             return c;
         }
-        public void StopCoroutine(string methodName) { EngineHost.coroutines.ForEach(c => { if (c.owner == this && c.methodName == methodName) c.done = true; }); }
-        public void StopAllCoroutines() { EngineHost.coroutines.ForEach(c => { if (c.owner == this) c.done = true; }); }
     }
 
     public class ScriptableObject : Object { }
@@ -227,7 +218,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
         internal object wait;
         internal double resumeAt;

@@ -326,7 +326,7 @@ namespace UnityEngine.SceneManagement
         public Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
