@@ -210,17 +210,17 @@ namespace UnityEngine
         static void Triggers()
         {
             Collider2D[] active = colliders.Where(c => c && c.enabled && c.gameObject.activeInHierarchy).ToArray();
-            var now = new HashSet<(Collider2D, Collider2D)>();
+            var overlapping = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < active.Length; i++)
                 for (int j = i + 1; j < active.Length; j++)
-                    if (active[i].gameObject != active[j].gameObject && active[i].Overlaps(active[j])) now.Add((active[i], active[j]));
-            foreach ((Collider2D a, Collider2D b) in now.Where(p => !touching.Contains(p)).ToArray())
+                    if (active[i].gameObject != active[j].gameObject && active[i].Overlaps(active[j])) overlapping.Add((active[i], active[j]));
+            foreach ((Collider2D a, Collider2D b) in overlapping.Where(p => !touching.Contains(p)).ToArray())
             {
                 if (a && a.gameObject.activeInHierarchy) Deliver(a.gameObject, b);
                 if (b && b.gameObject.activeInHierarchy) Deliver(b.gameObject, a);
             }
             touching.Clear();
-            touching.UnionWith(now);
+            touching.UnionWith(overlapping);
         }
 
         static void Deliver(GameObject go, Collider2D other)
