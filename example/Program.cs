@@ -46,7 +46,7 @@ public static class Program
             case "wait": EngineHost.Play(Num(Next())); break;
             case "load": EngineHost.Load(Next()); break;
             case "send":
-                string target = Next(), method = Next(), argument = rest.Length > 0 ? rest : null;
+                string target = Next(), method = Next(), argument = rest;
                 if (method == "click") Obj(target).GetComponent<Button>().onClick.Invoke();
                 else EngineHost.SendMessage(target, method, argument);
                 break;
@@ -72,7 +72,7 @@ public static class Program
     {
         GameObject g = Obj(path);
         if (g == null) { Console.WriteLine("show " + path + ": not found"); return; }
-        string s = "show " + path + ": active=" + g.activeSelf;
+        string s = "show " + path + ": active=" + g.activeSelf + " at=" + g.transform.localPosition;
         if (g.GetComponent<Text>() is Text t) s += " text=\"" + t.text + "\"";
         if (g.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI tmp) s += " text=\"" + tmp.text + "\"";
         if (g.GetComponent<InputField>() is InputField f) s += " input=\"" + f.text + "\"";

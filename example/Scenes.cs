@@ -344,7 +344,7 @@ public static class Scenes
     static void InfiniteScroll()
     {
         GameObject mask = Node(Canvas().transform, "Mask");
-        ((RectTransform)mask.transform).sizeDelta = new Vector2(300, 300);
+        ((RectTransform)mask.transform).sizeDelta = new Vector2(300, 560);
         GridLayoutGroup grid = Add<GridLayoutGroup>(mask.transform, "Content");
         grid.cellSize = new Vector2(200, 100);
         grid.spacing = new Vector2(0, 10);

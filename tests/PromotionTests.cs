@@ -71,8 +71,11 @@ public class PromotionTests : GameTest
         }
         Assert.Equal("com.example.sample.two", items.GetChild(3).GetComponent<OfferWallLink>().appLink.Split('=')[1]);
         Assert.Equal(1f, Get<ScrollRect>(wall + "/AnimationHolder/Body/ContentHolder/ContentBg").verticalNormalizedPosition);
-        items.GetChild(0).GetComponent<OfferWallLink>().GetApp();
-        Assert.Equal("market://details?id=com.example.sample.puzzle", Application.openedURLs.Last());
+        for (int i = 0; i < 3; i++)
+        {
+            items.GetChild(i).Find("Button").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("market://details?id=" + CrossPromotion.ListGamesOfferWall[i].appLink.Split('=')[1], Application.openedURLs.Last());
+        }
 
         Obj("Canvas/Diary/ButtonsHolder").SetActive(true);
         EngineHost.Frame();

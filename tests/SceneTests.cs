@@ -49,20 +49,19 @@ public class SceneTests : GameTest
     {
         Start("InfiniteScroll");
         Transform content = Obj("Canvas/Mask/Content").transform;
-        RectTransform top = (RectTransform)content.GetChild(0);
-        content.localPosition = new Vector3(0, 300, 0);
+        Vector2[] atRest = Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition).ToArray();
         EngineHost.Frame();
-        Assert.Equal(new Vector2(0, -330), top.anchoredPosition);
-        Assert.Equal(new Vector2(0, -550), ((RectTransform)content.GetChild(2)).anchoredPosition);
-        Assert.Equal(new Vector2(0, -110), ((RectTransform)content.GetChild(3)).anchoredPosition);
+        Assert.Equal(atRest, Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
+        content.localPosition = new Vector3(0, 120, 0);
+        EngineHost.Frame();
+        Assert.Equal(new Vector2(0, -330), ((RectTransform)content.GetChild(0)).anchoredPosition);
+        Assert.Equal(atRest.Skip(1), Enumerable.Range(1, 4).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
         EngineHost.Load("InfiniteScroll");
         content = Obj("Canvas/Mask/Content").transform;
-        content.localPosition = new Vector3(0, -300, 0);
+        content.localPosition = new Vector3(0, -120, 0);
         content.GetChild(0).GetComponent<Image>().color = Color.black;
         EngineHost.Frame();
-        Assert.Equal(new Vector2(0, 110), ((RectTransform)content.GetChild(1)).anchoredPosition);
-        Assert.Equal(new Vector2(0, 330), ((RectTransform)content.GetChild(2)).anchoredPosition);
-        Assert.Equal(new Vector2(0, 550), ((RectTransform)content.GetChild(4)).anchoredPosition);
+        Assert.Equal(new Vector2(0, 330), ((RectTransform)content.GetChild(4)).anchoredPosition);
         Assert.Equal(Color.white, content.GetChild(0).GetComponent<Image>().color);
     }
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -161,9 +162,18 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+
+        /// <summary>A copy for an instantiated object: listeners on objects inside the copy call the copy's own.</summary>
+        internal UnityEvent CloneFor(Dictionary<Object, Object> map)
+        {
+            var copy = (UnityEvent)MemberwiseClone();
+            copy.listeners = listeners.Select(a => a.Target is Object o && map.TryGetValue(o, out Object n)
+                ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), n, a.Method) : a).ToList();
+            return copy;
+        }
     }
 }
 
