@@ -232,11 +232,13 @@ public static class Scenes
         changer.listOfIcons = new Texture[] { Tex("OfflineIcon1"), Tex("OfflineIcon2") };
         Transform lockHolder = Node(c, "LockHolder").transform;
         lockHolder.gameObject.AddComponent<CanvasGroup>();
-        Box(Node(lockHolder, "Lock"), 0, 0, 100, 100).gameObject.AddComponent<LockUnlock>();
+        menu.keyLock = Box(Node(lockHolder, "Lock"), 0, 0, 60, 60).transform;
+        menu.keyLock.gameObject.AddComponent<LockUnlock>();
         Node(lockHolder, "Lock/KeyHole").transform.localPosition = new Vector3(0, -20, 0);
-        GameObject key = Node(c, "Key");
+        GameObject key = Btn(c, "Key", menu.KeyClicked).gameObject;
+        menu.key = key.transform;
         key.AddComponent<CanvasGroup>();
-        key.transform.localPosition = new Vector3(300, -400, 0);
+        key.transform.localPosition = new Vector3(0, -400, 0);
         Clip(Node(key.transform, "ObjUp"), "RotateKey", 0.5f).transform.localPosition = new Vector3(0, 50, 0);
         Box(Node(key.transform, "KeyTop"), 0, 50, 40, 40).tag = "KeyTop";
         menu.playHint = Add<CanvasGroup>(c, "PlayHint");
@@ -255,11 +257,15 @@ public static class Scenes
 
     static void MyDiary()
     {
-        Transform c = Module<S2_MyDiary>().transform;
-        GameObject sticker = Node(c, "Stickers/Sticker1");
-        sticker.tag = "Sticker";
-        Box(sticker, 0, -400, 80, 80);
-        sticker.AddComponent<Image>().sprite = Sprite("Sticker1");
+        S2_MyDiary diary = Module<S2_MyDiary>();
+        Transform c = diary.transform;
+        for (int i = 1; i <= 2; i++)
+        {
+            GameObject sticker = Node(c, "Stickers/Sticker" + i);
+            sticker.tag = "Sticker";
+            Box(sticker, 200 * i - 200, -400, 80, 80);
+            Btn(c, "Stickers/Sticker" + i, () => diary.PickUpSticker(sticker)).GetComponent<Image>().sprite = Sprite(sticker.name);
+        }
         foreach (string slot in new[] { "Entry/Slot1", "Entry/Slot2" })
         {
             Box(Node(c, slot), slot.EndsWith("1") ? 0 : 200, 0, 100, 100).gameObject.AddComponent<EntrySlotForSticker>();
@@ -275,6 +281,7 @@ public static class Scenes
         m.diaryView = Node(m.transform, "DiaryView");
         m.diaryView.AddComponent<AnimEvents>();
         Clip(m.diaryView, "DiaryClose", 0.5f, (0.5f, "TurnOffDiaryObject"));
+        Btn(m.diaryView.transform, "ButtonClose", m.CloseDiary);
     }
 
     static void ZodiacMatch()
@@ -284,7 +291,8 @@ public static class Scenes
         Clip(m.secondPages, "SecondPagesFadeIn", 0.5f);
         GameObject calc = Node(m.transform, "Calculating");
         calc.AddComponent<AnimEvents>();
-        Clip(calc, "Calculating", 2f, (2f, "ZodiacFadeInSecondPages"));
+        m.calculatingAnimator = Clip(calc, "Calculating", 2f, (2f, "ZodiacFadeInSecondPages"));
+        Btn(m.transform, "ButtonCalculate", m.Calculate);
     }
 
     static void PhotoMatching()
@@ -294,7 +302,8 @@ public static class Scenes
         Txt(m.matchResult.transform, "Text", "100%");
         GameObject calc = Node(m.transform, "Calculating");
         calc.AddComponent<AnimEvents>();
-        Clip(calc, "Calculating", 2f, (2f, "PhotoMatchingCalculatingDone"));
+        m.calculatingAnimator = Clip(calc, "Calculating", 2f, (2f, "PhotoMatchingCalculatingDone"));
+        Btn(m.transform, "ButtonCalculate", m.Calculate);
     }
 
     static void Quiz()

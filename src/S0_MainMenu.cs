@@ -27,6 +27,8 @@ public class S0_MainMenu : DiaryModule
 	public bool keyAutoMove = false;
 	public bool cannotClickOnKeyAnymore = false;
 
+	public Transform key;
+	public Transform keyLock;
 	public Animator diaryAnimator;
 	public CanvasGroup playHint;
 	public GameObject newModulesBadge;
@@ -41,6 +43,38 @@ public class S0_MainMenu : DiaryModule
 		{
 			OpenDiary();
 		}
+	}
+
+	//Until LockUnlock docks it, a tapped key moves to the lock by itself
+	void Update()
+	{
+		if (keyAutoMove)
+		{
+			key.position = Vector3.MoveTowards(key.position, keyLock.position, Time.deltaTime * 1000.0f);
+		}
+	}
+
+	//The key's Button
+	public void KeyClicked()
+	{
+		if (!cannotClickOnKeyAnymore)
+		{
+			keyAutoMove = true;
+		}
+	}
+
+	//The key's event trigger, when a drag on the key begins and ends
+	public void KeyDragStarted()
+	{
+		if (!cannotClickOnKeyAnymore)
+		{
+			keyDragging = true;
+		}
+	}
+
+	public void KeyDragEnded()
+	{
+		keyDragging = false;
 	}
 
 	public void ToggleDiaryAnimator(bool status)

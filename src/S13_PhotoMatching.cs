@@ -19,10 +19,19 @@ public class S13_PhotoMatching : DiaryModule
 	}
 
 	public GameObject matchResult;
+	public Animator calculatingAnimator;
+
+	//The clip's end (PhotoMatchingCalculatingDone) stops the calculating sound
+	public void Calculate()
+	{
+		SoundManager.Instance.Play_Calculating();
+		calculatingAnimator.Play("Calculating");
+	}
 
 	public void CalculateDone()
 	{
 		matchResult.SetActive(true);
+		SoundManager.Instance.Stop_Calculating();
 	}
 
 	void Start()

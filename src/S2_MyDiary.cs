@@ -22,6 +22,13 @@ public class S2_MyDiary : DiaryModule
 	public int indexOfDraggableObject = -1;
 	public GameObject selectedSticker;
 
+	//A sticker's Button picks it up; its place among the stickers is its index in the icons folder
+	public void PickUpSticker(GameObject sticker)
+	{
+		selectedSticker = sticker;
+		indexOfDraggableObject = sticker.transform.GetSiblingIndex();
+	}
+
 	void Start()
 	{
 		GlobalVariables.currentModule = "MyDiary";

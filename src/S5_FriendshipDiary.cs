@@ -20,6 +20,12 @@ public class S5_FriendshipDiary : DiaryModule
 
 	public GameObject diaryView;
 
+	//The clip's end (TurnOffDiaryObject) turns the diary off
+	public void CloseDiary()
+	{
+		diaryView.GetComponent<Animator>().Play("DiaryClose");
+	}
+
 	public void TurnOffDiary()
 	{
 		diaryView.SetActive(false);

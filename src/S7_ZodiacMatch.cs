@@ -19,6 +19,14 @@ public class S7_ZodiacMatch : DiaryModule
 	}
 
 	public GameObject secondPages;
+	public Animator calculatingAnimator;
+
+	//The clip's end (ZodiacFadeInSecondPages) stops the calculating sound
+	public void Calculate()
+	{
+		SoundManager.Instance.Play_Calculating();
+		calculatingAnimator.Play("Calculating");
+	}
 
 	public void StartFadeInSecondPages()
 	{

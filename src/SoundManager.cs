@@ -58,6 +58,11 @@ public class SoundManager : MonoBehaviour
 		calculateWin.Play();
 	}
 
+	public void Play_Calculating()
+	{
+		calculating.Play();
+	}
+
 	public void Stop_Calculating()
 	{
 		calculating.Stop();

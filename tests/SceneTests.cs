@@ -66,45 +66,45 @@ public class SceneTests : GameTest
     }
 
     [Fact]
-    public void StickerDroppedOnASlotFillsItAndClearingRestoresTheSlot()
+    public void PickedStickerDroppedOnASlotFillsItAndClearingRestoresTheSlot()
     {
         Start("S2_MyDiary");
-        S2_MyDiary.Instance.indexOfDraggableObject = 4;
         EntrySlotForSticker slot = Get<EntrySlotForSticker>("Canvas/Entry/Slot1");
         Get<Image>("Canvas/Entry/ImageRef").sprite = new Sprite { name = "Blank" };
         Get<EntrySlotForSticker>("Canvas/Entry/Slot2").ClearSticker();
         Assert.Equal("EmptySlot", Get<Image>("Canvas/Entry/Slot2").sprite.name);
-        GameObject sticker = Obj("Canvas/Stickers/Sticker1");
-        sticker.transform.position = slot.transform.position;
-        EngineHost.Frame();
-        Assert.Equal("Sticker1", slot.GetComponent<Image>().sprite.name);
-        Assert.Equal(4, slot.indexOfSticker);
-        Assert.False(sticker.activeSelf);
+        foreach (string name in new[] { "Sticker2", "Sticker1" })
+        {
+            GameObject sticker = Obj("Canvas/Stickers/" + name);
+            sticker.GetComponent<Button>().onClick.Invoke();
+            Assert.Same(sticker, S2_MyDiary.Instance.selectedSticker);
+            sticker.transform.position = slot.transform.position;
+            EngineHost.Frame();
+            Assert.Equal(name, slot.GetComponent<Image>().sprite.name);
+            Assert.Equal(sticker.transform.GetSiblingIndex(), slot.indexOfSticker);
+            Assert.False(sticker.activeSelf);
+            Assert.Null(S2_MyDiary.Instance.selectedSticker);
+        }
         Assert.True(SoundManager.Instance.itemPlaced.isPlaying);
-        sticker.GetComponent<Image>().sprite = new Sprite { name = "Sticker2" };
-        sticker.transform.position = new Vector3(0, -400, 0);
-        sticker.SetActive(true);
-        EngineHost.Frame();
-        sticker.transform.position = slot.transform.position;
-        EngineHost.Frame();
-        Assert.Equal("Sticker2", slot.GetComponent<Image>().sprite.name);
         slot.ClearSticker();
         Assert.Equal(-1, slot.indexOfSticker);
         Assert.Equal("Blank", slot.GetComponent<Image>().sprite.name);
     }
 
     [Fact]
-    public void DraggedKeyDocksInTheLockAndOpensTheDiary()
+    public void TappedOrDraggedKeyDocksInTheLockAndOpensTheDiary()
     {
         Start("S0_MainMenu");
-        GameObject key = Obj("Canvas/Key"), keyTop = Obj("Canvas/Key/KeyTop");
-        Vector3 onLock = Obj("Canvas/LockHolder/Lock").transform.position - keyTop.transform.localPosition;
+        GameObject key = Obj("Canvas/Key");
+        Vector3 onLock = Obj("Canvas/LockHolder/Lock").transform.position - Obj("Canvas/Key/KeyTop").transform.localPosition;
+        EngineHost.SendMessage("Canvas", "KeyDragStarted");
+        EngineHost.SendMessage("Canvas", "KeyDragEnded");
         key.transform.position = onLock;
         EngineHost.Play(2);
         Assert.False(S0_MainMenu.Instance.cannotClickOnKeyAnymore);
-        key.transform.position = new Vector3(300, -400, 0);
+        key.transform.position = new Vector3(0, -400, 0);
         EngineHost.Frame();
-        S0_MainMenu.Instance.keyDragging = true;
+        EngineHost.SendMessage("Canvas", "KeyDragStarted");
         key.transform.position = onLock;
         EngineHost.Frame();
         Assert.False(S0_MainMenu.Instance.keyDragging);
@@ -114,6 +114,15 @@ public class SceneTests : GameTest
         Assert.Equal(0f, Get<CanvasGroup>("Canvas/LockHolder").alpha);
         Assert.False(Obj("Canvas/PlayHint").activeSelf);
         Assert.Equal("DiaryOpen", Get<Animator>("Canvas/Diary").state);
+
+        EngineHost.Load("S0_MainMenu");
+        Get<Button>("Canvas/Key").onClick.Invoke();
+        EngineHost.Play(5);
+        Assert.Equal("DiaryOpen", Get<Animator>("Canvas/Diary").state);
+        Assert.True(Obj("Canvas/Diary/CategoriesHolder").activeSelf);
+        Get<Button>("Canvas/Key").onClick.Invoke();
+        EngineHost.SendMessage("Canvas", "KeyDragStarted");
+        Assert.False(S0_MainMenu.Instance.keyAutoMove || S0_MainMenu.Instance.keyDragging);
     }
 
     [Fact]
@@ -136,19 +145,21 @@ public class SceneTests : GameTest
     public void ModuleAnimationEventsReachTheirModules()
     {
         Start("S7_ZodiacMatch");
-        SoundManager.Instance.calculating.Play();
-        Get<Animator>("Canvas/Calculating").Play("Calculating");
+        Get<Button>("Canvas/ButtonCalculate").onClick.Invoke();
+        Assert.True(SoundManager.Instance.calculating.isPlaying);
         EngineHost.Play(2.1f);
         Assert.True(Obj("Canvas/SecondPages").activeSelf);
         Assert.Equal("SecondPagesFadeIn", Get<Animator>("Canvas/SecondPages").state);
         Assert.False(SoundManager.Instance.calculating.isPlaying);
         Assert.True(SoundManager.Instance.calculateWin.isPlaying);
         EngineHost.Load("S13_PhotoMatching");
-        Get<Animator>("Canvas/Calculating").Play("Calculating");
+        Get<Button>("Canvas/ButtonCalculate").onClick.Invoke();
+        Assert.True(SoundManager.Instance.calculating.isPlaying);
         EngineHost.Play(2.1f);
         Assert.True(Obj("Canvas/MatchResult").activeSelf);
+        Assert.False(SoundManager.Instance.calculating.isPlaying);
         EngineHost.Load("S5_FriendshipDiary");
-        Get<Animator>("Canvas/DiaryView").Play("DiaryClose");
+        Get<Button>("Canvas/DiaryView/ButtonClose").onClick.Invoke();
         EngineHost.Play(0.6f);
         Assert.False(Obj("Canvas/DiaryView").activeSelf);
     }

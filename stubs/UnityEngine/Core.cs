@@ -269,6 +269,7 @@ namespace UnityEngine
             return t;
         }
 
+        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public void SetAsFirstSibling() { parentTransform?.children.Remove(this); parentTransform?.children.Insert(0, this); }
         public void SetAsLastSibling() { parentTransform?.children.Remove(this); parentTransform?.children.Add(this); }
     }
