@@ -165,7 +165,7 @@ namespace UnityEngine
                 {
                     object v = f.GetValue(this);
                     if (v is Object o && map.TryGetValue(o, out Object m)) f.SetValue(this, m);
-                    else if (v is Events.UnityEvent e) f.SetValue(this, e.CloneFor(map));
+                    else if (v is Events.UnityEvent unityEvent) f.SetValue(this, unityEvent.CloneFor(map));
                     else if (v is Object[] arr && arr.Any(e => e != null && map.ContainsKey(e)))
                     {
                         var copy = (Object[])arr.Clone();
