@@ -284,15 +284,21 @@ public static class Scenes
         Btn(m.diaryView.transform, "ButtonClose", m.CloseDiary);
     }
 
+    /// <summary>The calculating clip, whose end sends doneEvent, and the button that starts it.</summary>
+    static Animator Calculating(Transform canvas, string doneEvent, UnityEngine.Events.UnityAction calculate)
+    {
+        Btn(canvas, "ButtonCalculate", calculate);
+        GameObject calc = Node(canvas, "Calculating");
+        calc.AddComponent<AnimEvents>();
+        return Clip(calc, "Calculating", 2f, (2f, doneEvent));
+    }
+
     static void ZodiacMatch()
     {
         S7_ZodiacMatch m = Module<S7_ZodiacMatch>();
         m.secondPages = Off(Node(m.transform, "SecondPages"));
         Clip(m.secondPages, "SecondPagesFadeIn", 0.5f);
-        GameObject calc = Node(m.transform, "Calculating");
-        calc.AddComponent<AnimEvents>();
-        m.calculatingAnimator = Clip(calc, "Calculating", 2f, (2f, "ZodiacFadeInSecondPages"));
-        Btn(m.transform, "ButtonCalculate", m.Calculate);
+        m.calculatingAnimator = Calculating(m.transform, "ZodiacFadeInSecondPages", m.Calculate);
     }
 
     static void PhotoMatching()
@@ -300,10 +306,7 @@ public static class Scenes
         S13_PhotoMatching m = Module<S13_PhotoMatching>();
         m.matchResult = Off(Node(m.transform, "MatchResult"));
         Txt(m.matchResult.transform, "Text", "100%");
-        GameObject calc = Node(m.transform, "Calculating");
-        calc.AddComponent<AnimEvents>();
-        m.calculatingAnimator = Clip(calc, "Calculating", 2f, (2f, "PhotoMatchingCalculatingDone"));
-        Btn(m.transform, "ButtonCalculate", m.Calculate);
+        m.calculatingAnimator = Calculating(m.transform, "PhotoMatchingCalculatingDone", m.Calculate);
     }
 
     static void Quiz()
