@@ -87,11 +87,13 @@ public class InfiniteScrollItem : MonoBehaviour {
         {
             rectTransform.anchoredPosition = bottomObject.anchoredPosition - new Vector2(0, scale + spacing);
             bottomObject = rectTransform;
+            topObject = transform.parent.GetChild((transform.GetSiblingIndex() + 1) % transform.parent.childCount).GetComponent<RectTransform>();
         }
         else if (itemUpperLimit < maskLowerLimit)
         {
             rectTransform.anchoredPosition = topObject.anchoredPosition + new Vector2(0, scale + spacing);
             topObject = rectTransform;
+            bottomObject = transform.parent.GetChild((transform.GetSiblingIndex() + transform.parent.childCount - 1) % transform.parent.childCount).GetComponent<RectTransform>();
         }
         else
         {

@@ -56,6 +56,9 @@ public class SceneTests : GameTest
         EngineHost.Frame();
         Assert.Equal(new Vector2(0, -330), ((RectTransform)content.GetChild(0)).anchoredPosition);
         Assert.Equal(atRest.Skip(1), Enumerable.Range(1, 4).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
+        content.localPosition = new Vector3(0, -10, 0);
+        EngineHost.Frame();
+        Assert.Equal(atRest, Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
         EngineHost.Load("InfiniteScroll");
         content = Obj("Canvas/Mask/Content").transform;
         content.localPosition = new Vector3(0, -120, 0);
@@ -63,6 +66,9 @@ public class SceneTests : GameTest
         EngineHost.Frame();
         Assert.Equal(new Vector2(0, 330), ((RectTransform)content.GetChild(4)).anchoredPosition);
         Assert.Equal(Color.white, content.GetChild(0).GetComponent<Image>().color);
+        content.localPosition = new Vector3(0, 10, 0);
+        EngineHost.Frame();
+        Assert.Equal(atRest, Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
     }
 
     [Fact]
