@@ -49,26 +49,27 @@ public class SceneTests : GameTest
     {
         Start("InfiniteScroll");
         Transform content = Obj("Canvas/Mask/Content").transform;
-        Vector2[] atRest = Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition).ToArray();
+        Vector2[] Positions() => Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition).ToArray();
+        Vector2[] atRest = Positions();
         EngineHost.Frame();
-        Assert.Equal(atRest, Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
+        Assert.Equal(atRest, Positions());
         content.localPosition = new Vector3(0, 120, 0);
         EngineHost.Frame();
-        Assert.Equal(new Vector2(0, -330), ((RectTransform)content.GetChild(0)).anchoredPosition);
-        Assert.Equal(atRest.Skip(1), Enumerable.Range(1, 4).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
+        Assert.Equal(new Vector2(0, -330), Positions()[0]);
+        Assert.Equal(atRest.Skip(1), Positions().Skip(1));
         content.localPosition = new Vector3(0, -10, 0);
         EngineHost.Frame();
-        Assert.Equal(atRest, Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
+        Assert.Equal(atRest, Positions());
         EngineHost.Load("InfiniteScroll");
         content = Obj("Canvas/Mask/Content").transform;
         content.localPosition = new Vector3(0, -120, 0);
         content.GetChild(0).GetComponent<Image>().color = Color.black;
         EngineHost.Frame();
-        Assert.Equal(new Vector2(0, 330), ((RectTransform)content.GetChild(4)).anchoredPosition);
+        Assert.Equal(new Vector2(0, 330), Positions()[4]);
         Assert.Equal(Color.white, content.GetChild(0).GetComponent<Image>().color);
         content.localPosition = new Vector3(0, 10, 0);
         EngineHost.Frame();
-        Assert.Equal(atRest, Enumerable.Range(0, 5).Select(i => ((RectTransform)content.GetChild(i)).anchoredPosition));
+        Assert.Equal(atRest, Positions());
     }
 
     [Fact]
