@@ -85,8 +85,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && !(c.wait is WaitForEndOfFrame) && Ready(c)) Step(c);
             foreach (Animator a in liveObjects.ToArray().SelectMany(g => g.components).OfType<Animator>().ToArray()) a.Advance(frameStep);
-            foreach (MonoBehaviour b in Behaviours().ToArray())
-                if (b.isActiveAndEnabled && !b.destroyed) Call(b, "OnGUI", null);
+            Broadcast("OnGUI", null);
 
             endOfFrame = true;
             foreach (Coroutine c in coroutines.Where(c => !c.done && c.wait is WaitForEndOfFrame && c.readyFrame <= frame).ToArray()) Step(c);
