@@ -94,14 +94,15 @@ public class CrossPromotion : MonoBehaviour
 		while (!timerExpired && !www.isDone)
 			yield return new WaitForEndOfFrame();
 
-		if(www.isDone){
+		if(www.isDone && www.error == null){
 			internetOn = true;
 		}
 		else{
 			internetOn = false;
 		}
 
-		StartCoroutine(GetDataForCrossPromotionOfferWall());
+		// The two downloads share one timer, so the interstitial's starts after the offer wall's.
+		yield return StartCoroutine(GetDataForCrossPromotionOfferWall());
 		StartCoroutine(GetDataForCrossPromotionInterstitial());
 	}
 	

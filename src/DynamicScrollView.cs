@@ -46,7 +46,8 @@ public class DynamicScrollView : MonoBehaviour
 		for (int i = 0; i < gridLayout.transform.childCount; i++) {
 			bool destroyElement = false;
 			for (int j = 0; j < noOfItems; j++) {
-				if(CrossPromotion.ListGamesOfferWall[j].appLink.Split('?')[1].Contains(gridLayout.transform.GetChild(i).gameObject.GetComponent<OfferWallLink>().appLink.Split('?')[1])){
+				string listLink = CrossPromotion.ListGamesOfferWall[j].appLink, itemLink = gridLayout.transform.GetChild(i).gameObject.GetComponent<OfferWallLink>().appLink;
+				if(listLink.Substring(listLink.IndexOf('?') + 1).Contains(itemLink.Substring(itemLink.IndexOf('?') + 1))){
 					destroyElement = true;
 					break;
 				}

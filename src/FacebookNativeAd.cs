@@ -129,6 +129,11 @@ public class FacebookNativeAd : MonoBehaviour
             return;
         }
 
+        // The refresh replaces the previous ad, so that one is released first.
+        if (this.nativeAd)
+        {
+            this.nativeAd.Dispose();
+        }
         NativeAd nativeAd = new NativeAd(placementID);
         this.nativeAd = nativeAd;
 

@@ -103,9 +103,9 @@ public class FakeLoading : MonoBehaviour {
 			if (message.Equals (string.Empty)) {
 				DisableFakeLoadingPopup ();
 			} else {
-				Invoke ("DisableFakeLoadingPopup", float.Parse(message));
+				Invoke ("DisableFakeLoadingPopup", float.Parse(message, System.Globalization.CultureInfo.InvariantCulture));
 				if ( GlobalVariables.currentModule == "Quiz" ) {
-					S10_Quiz.Instance.CloseQuizInterfacePopup ( float.Parse(message) + 0.2f );
+					S10_Quiz.Instance.CloseQuizInterfacePopup ( float.Parse(message, System.Globalization.CultureInfo.InvariantCulture) + 0.2f );
 				}
 			}
 		}

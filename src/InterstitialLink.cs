@@ -11,7 +11,7 @@ public class InterstitialLink : MonoBehaviour {
 	public void GetApp(){
 		string linkPackage = string.Empty;
 
-		linkPackage = "market://details?"+appLink.Split('?')[1];
+		linkPackage = appLink.Contains("?") ? "market://details?"+appLink.Split('?')[1] : string.Empty;
 
 		Debug.Log(linkPackage);
 

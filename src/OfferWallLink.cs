@@ -8,7 +8,7 @@ public class OfferWallLink : MonoBehaviour {
 	public void GetApp(){
 		string linkPackage = string.Empty;
 		
-		linkPackage = "market://details?"+appLink.Split('?')[1];
+		linkPackage = appLink.Contains("?") ? "market://details?"+appLink.Split('?')[1] : string.Empty;
 
 		Debug.Log(linkPackage);
 		

@@ -124,15 +124,15 @@ public class ZenvirixCMS : MonoBehaviour
 			{
 				Debug.Log("BANNER READY");
 				bannerReady = true;
-				// Players who bought ad removal never get ShowBanner, but the layout flags below
-				// are still set.
+				// Players who bought ad removal never get ShowBanner, so their layout keeps its full
+				// size, as in NotReady.
 				if(GlobalVariables.removeAdsBought == false)
 				{
 					if(GlobalVariables.allowBannerShowing == true)
 						ShowBanner(1);
 				}
 				GlobalVariables.showZenvirixBanner = false;
-				GlobalVariables.reduceComponents = true;
+				GlobalVariables.reduceComponents = !GlobalVariables.removeAdsBought;
 			}
 			break;
 		case "NotReady":
@@ -188,9 +188,8 @@ public class ZenvirixCMS : MonoBehaviour
 	 */
 	public void BannerShowned(string msg)
 	{
-		// float.Parse uses the current culture; a host sending "50.5" on a comma-decimal locale
-		// would fail or misparse, and a non-number throws.
-		GlobalVariables.realBannerHeight = float.Parse(msg);
+		// The host writes the height with a decimal point whatever the locale; a non-number throws.
+		GlobalVariables.realBannerHeight = float.Parse(msg, System.Globalization.CultureInfo.InvariantCulture);
 		
 		GlobalVariables.showZenvirixBanner = false;
 		

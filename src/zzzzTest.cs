@@ -7,6 +7,8 @@ public class zzzzTest : MonoBehaviour
 {
 	public GameObject image1;
 	public GameObject image2;
+	// The last crop made here, released when the next one takes its place.
+	private Texture2D lastCropped;
 
 	// Use this for initialization
 	void Start () 
@@ -50,6 +52,9 @@ public class zzzzTest : MonoBehaviour
 		
 		yield return new WaitForEndOfFrame ();
 		
+		if (lastCropped != null)
+			Destroy (lastCropped);
+		lastCropped = cropped;
 		this.image1.GetComponent<RawImage>().texture = cropped;
 	}
 }

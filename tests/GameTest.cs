@@ -20,12 +20,13 @@ public abstract class GameTest : IDisposable
     static readonly object[] initial = statics.Select(f => f.GetValue(null)).ToArray();
     protected static readonly PromoServer server;
     protected const string proxy = "http://127.0.0.1:18765";
+    static readonly string authority = Path.Combine(Path.GetTempPath(), "diary-test-authority.pem");
     readonly string prefs = Path.Combine(Path.GetTempPath(), "diary-test-" + Guid.NewGuid() + ".prefs");
 
     static GameTest()
     {
         Scenes.RegisterAll();
-        server = new PromoServer(18765);
+        server = new PromoServer(18765, authority);
     }
 
     protected GameTest()
@@ -34,6 +35,7 @@ public abstract class GameTest : IDisposable
             statics[i].SetValue(null, initial[i] is IList list ? Activator.CreateInstance(list.GetType()) : initial[i]);
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
         Environment.SetEnvironmentVariable("http_proxy", proxy);
+        Environment.SetEnvironmentVariable("SSL_CERT_FILE", authority);
         EngineHost.Reset();
     }
 

@@ -110,9 +110,11 @@ public class PromotionTests : GameTest
         Assert.Equal("Play", ad.callToAction.text);
         Assert.True(ad.transform.GetChild(0).gameObject.activeSelf);
         Assert.Equal("icon.png", ad.iconImage.sprite.name);
-        Assert.Equal("native_more_apps", Get<AdChoices>(adHolder + "/AdView/AdChoices").nativeAd.PlacementId);
+        NativeAd first = Get<AdChoices>(adHolder + "/AdView/AdChoices").nativeAd;
+        Assert.Equal("native_more_apps", first.PlacementId);
         EngineHost.Play(15);
         Assert.False(ad.transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(first, "the refresh releases the ad it replaces");
     }
 
     [Fact]

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -143,6 +145,16 @@ namespace UnityEngine
         {
             string proxy = Environment.GetEnvironmentVariable("http_proxy");
             var handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy), Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy) };
+            // SSL_CERT_FILE names the certificate authorities that this device trusts, as OpenSSL reads it.
+            string authorities = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
+            if (!string.IsNullOrEmpty(authorities))
+                handler.ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) =>
+                {
+                    chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                    chain.ChainPolicy.CustomTrustStore.ImportFromPemFile(authorities);
+                    chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                    return (errors & ~SslPolicyErrors.RemoteCertificateChainErrors) == SslPolicyErrors.None && chain.Build(certificate);
+                };
             var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) };
             request = client.GetAsync(url);
             EngineHost.requests.Add(request);
