@@ -83,8 +83,9 @@ public class PromoServer : IDisposable
 		string method = parts[0].ToUpperInvariant();
 		if (method == "CONNECT" && parts.Length > 1) { Tunnel(stream, parts[1].Split(':')[0]); return; }
 		if (method != "GET" || parts.Length < 2) { Send(stream, "405 Method Not Allowed", "text/plain", Encoding.ASCII.GetBytes("only GET\n")); return; }
-		if (parts[1] == "/" || (Uri.TryCreate(parts[1], UriKind.Absolute, out Uri page) && page.AbsolutePath == "/")) { Send(stream, "200 OK", "text/html", new byte[0]); return; }
-		string file = MapToFile(parts[1]);
+		string path = PathOf(parts[1]);
+		if (path == "/") { Send(stream, "200 OK", "text/html", new byte[0]); return; }
+		string file = MapToFile(path);
 		if (file == null || !File.Exists(file)) { Send(stream, "404 Not Found", "text/plain", Encoding.ASCII.GetBytes("not found\n")); return; }
 		Send(stream, "200 OK", ContentType(file), File.ReadAllBytes(file));
 	}
@@ -108,15 +109,20 @@ public class PromoServer : IDisposable
 		Serve(tls);
 	}
 
-	// Turns the request target into a file under content/, or null when it does not belong there.
-	private string MapToFile(string target)
+	// The request target's path (absolute-URI or origin-form), without query or fragment, unescaped.
+	private static string PathOf(string target)
 	{
 		string path = target;
 		if (Uri.TryCreate(target, UriKind.Absolute, out Uri uri) && (uri.Scheme == "http" || uri.Scheme == "https"))
 			path = uri.AbsolutePath;
 		int cut = path.IndexOfAny(new[] { '?', '#' });
 		if (cut >= 0) path = path.Substring(0, cut);
-		path = Uri.UnescapeDataString(path);
+		return Uri.UnescapeDataString(path);
+	}
+
+	// Turns a request path into a file under content/, or null when it does not belong there.
+	private string MapToFile(string path)
+	{
 		if (!path.StartsWith("/content/", StringComparison.Ordinal)) return null;
 		string relative = path.Substring("/content/".Length);
 		foreach (string segment in relative.Split('/', '\\'))
