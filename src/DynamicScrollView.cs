@@ -83,7 +83,7 @@ public class DynamicScrollView : MonoBehaviour
 
 
 	private void InitializeNewItem(string name){
-		GameObject newItem = GameObject.Instantiate(item) as GameObject;
+		GameObject newItem = GameObject.Instantiate(item);
 		newItem.name = name;
 		newItem.transform.SetParent(gridLayout.transform);
 		newItem.transform.localPosition = new Vector3(newItem.transform.localPosition.x, newItem.transform.localPosition.y,0);
@@ -124,7 +124,7 @@ public class DynamicScrollView : MonoBehaviour
 	}
 
 	private void InitializeNewItemOnBottom(string name){
-		GameObject newItem = GameObject.Instantiate(item) as GameObject;
+		GameObject newItem = GameObject.Instantiate(item);
 		newItem.name = name;
 		newItem.transform.SetParent(gridLayout.transform);
 		newItem.transform.localPosition = new Vector3(newItem.transform.localPosition.x, newItem.transform.localPosition.y, 0);

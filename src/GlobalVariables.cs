@@ -321,9 +321,9 @@ public class GlobalVariables : MonoBehaviour {
 		// Saved only when pausing outside the timer scene, as floats under short keys, so readers
 		// must use GetFloat.
 		if (status && Application.loadedLevel != TimerTick.timerScene) {
-			PlayerPrefs.SetFloat ("RTLC",(float) remainingTimeLoveCalculator);
-			PlayerPrefs.SetFloat ("RTZM", (float)remainingTimeZodiacMatch);
-			PlayerPrefs.SetFloat ("RTSC", (float)remainingTimeSecurityCheck);
+			PlayerPrefs.SetFloat ("RTLC", remainingTimeLoveCalculator);
+			PlayerPrefs.SetFloat ("RTZM", remainingTimeZodiacMatch);
+			PlayerPrefs.SetFloat ("RTSC", remainingTimeSecurityCheck);
 			PlayerPrefs.Save ();
 		}
 	}

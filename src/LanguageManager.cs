@@ -80,7 +80,7 @@ public class LanguageManager : MonoBehaviour
 		// The code must match a bundled resource named "IngameText_" plus the code. With no such
 		// resource, Resources.Load returns null and the next line throws.
 		TextAsset interfaceTextResource = (TextAsset)Resources.Load("IngameText_"+ selectedLanguage);
-		XElement xml = XElement.Parse( interfaceTextResource.text.ToString() );
+		XElement xml = XElement.Parse( interfaceTextResource.text );
 		// Only direct children of the root are taken, in document order. Each child's Value joins
 		// all its text, nested text included.
 		IEnumerable<XElement> textsElements = xml.Elements();

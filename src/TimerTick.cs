@@ -73,9 +73,9 @@ public class TimerTick : MonoBehaviour
 
 	public void SaveParameters()
 	{
-		PlayerPrefs.SetFloat("RTLC", (float)GlobalVariables.remainingTimeLoveCalculator);
-		PlayerPrefs.SetFloat("RTZM", (float)GlobalVariables.remainingTimeZodiacMatch);
-		PlayerPrefs.SetFloat("RTSC", (float)GlobalVariables.remainingTimeSecurityCheck);
+		PlayerPrefs.SetFloat("RTLC", GlobalVariables.remainingTimeLoveCalculator);
+		PlayerPrefs.SetFloat("RTZM", GlobalVariables.remainingTimeZodiacMatch);
+		PlayerPrefs.SetFloat("RTSC", GlobalVariables.remainingTimeSecurityCheck);
 		PlayerPrefs.Save();
 	}
 }
