@@ -42,7 +42,6 @@ public class DynamicScrollView : MonoBehaviour
 	/// </summary>
 	private void ClearOldElement ()
 	{
-		int childCount = gridLayout.transform.childCount;
 		for (int i = 0; i < gridLayout.transform.childCount; i++) {
 			bool destroyElement = false;
 			for (int j = 0; j < noOfItems; j++) {
@@ -54,7 +53,6 @@ public class DynamicScrollView : MonoBehaviour
 			}
 			if(destroyElement){
 				Destroy (gridLayout.transform.GetChild(i).gameObject);
-				childCount--;
 			}
 		}
 		SetContentHeight ();

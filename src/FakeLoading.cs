@@ -42,9 +42,7 @@ public class FakeLoading : MonoBehaviour {
 		if(transform.GetChild(0).GetChild(0).position.z != Camera.main.transform.position.z+1) {
 			//Approval background
 			Transform approvalBg = transform.GetChild(0).GetChild(0);
-			float approvalBgPosX = 0.0f;
-			float approvalBgPosY = 0.0f;
-			Vector3 approvalBgPosition = new Vector3(approvalBgPosX ,approvalBgPosY,Camera.main.transform.position.z+1);
+			Vector3 approvalBgPosition = new Vector3(0.0f, 0.0f, Camera.main.transform.position.z+1);
 			//text
 			transform.GetChild(0).GetChild(1).position = approvalBgPosition;
 			//background

@@ -9,9 +9,7 @@ public class InterstitialLink : MonoBehaviour {
 	public string exitInterstitialLink;
 	
 	public void GetApp(){
-		string linkPackage = string.Empty;
-
-		linkPackage = appLink.Contains("?") ? "market://details?"+appLink.Split('?')[1] : string.Empty;
+		string linkPackage = appLink.Contains("?") ? "market://details?"+appLink.Split('?')[1] : string.Empty;
 
 		Debug.Log(linkPackage);
 

@@ -6,9 +6,7 @@ public class OfferWallLink : MonoBehaviour {
 	public string  appLink;
 	
 	public void GetApp(){
-		string linkPackage = string.Empty;
-		
-		linkPackage = appLink.Contains("?") ? "market://details?"+appLink.Split('?')[1] : string.Empty;
+		string linkPackage = appLink.Contains("?") ? "market://details?"+appLink.Split('?')[1] : string.Empty;
 
 		Debug.Log(linkPackage);
 		
