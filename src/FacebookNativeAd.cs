@@ -264,12 +264,12 @@ public class FacebookNativeAd : MonoBehaviour
     public void LoadAdWithDelay(float delay) {
 
         if (!GlobalVariables.removeAdsBought) {
-            StartCoroutine(LoadadWithDelayCoroutine(delay));
+            StartCoroutine(LoadAdWithDelayCoroutine(delay));
         }
 
     }
 
-    IEnumerator LoadadWithDelayCoroutine(float delay)
+    IEnumerator LoadAdWithDelayCoroutine(float delay)
     {
         yield return new WaitForSeconds(delay);
         LoadAd();

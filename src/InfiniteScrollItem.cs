@@ -17,7 +17,7 @@ public class InfiniteScrollItem : MonoBehaviour {
     RectTransform rectTransform;
     Vector3[] rectPoints;
     Vector3[] rectPointMask;
-    float scale;
+    float cellHeight;
     float spacing;
 
     public static RectTransform topObject;
@@ -30,8 +30,8 @@ public class InfiniteScrollItem : MonoBehaviour {
 
         rectTransform = GetComponent<RectTransform>();
 
-        //get scale
-        scale = transform.parent.GetComponent<GridLayoutGroup>().cellSize.y;
+        //get cell height
+        cellHeight = transform.parent.GetComponent<GridLayoutGroup>().cellSize.y;
         // One step between neighbouring items is cell height plus spacing, e.g. 100 + 10 = 110.
         spacing = transform.parent.GetComponent<GridLayoutGroup>().spacing.y;
 
@@ -58,7 +58,7 @@ public class InfiniteScrollItem : MonoBehaviour {
         maskLowerLimit = rectPointMask[0].y;
         Debug.Log("MASK UP: " + maskUpperLimit + ", MASK DOWN: " + maskLowerLimit);
 
-        Debug.Log("NAME: " + rectTransform.name + ", scale: " + scale + ", recttr: " + rectTransform.anchoredPosition + ", pos: " + transform.position);
+        Debug.Log("NAME: " + rectTransform.name + ", scale: " + cellHeight + ", recttr: " + rectTransform.anchoredPosition + ", pos: " + transform.position);
         
     }
 
@@ -85,13 +85,13 @@ public class InfiniteScrollItem : MonoBehaviour {
         //compare item position to the mask position
         if (itemLowerLimit > maskUpperLimit)
         {
-            rectTransform.anchoredPosition = bottomObject.anchoredPosition - new Vector2(0, scale + spacing);
+            rectTransform.anchoredPosition = bottomObject.anchoredPosition - new Vector2(0, cellHeight + spacing);
             bottomObject = rectTransform;
             topObject = transform.parent.GetChild((transform.GetSiblingIndex() + 1) % transform.parent.childCount).GetComponent<RectTransform>();
         }
         else if (itemUpperLimit < maskLowerLimit)
         {
-            rectTransform.anchoredPosition = topObject.anchoredPosition + new Vector2(0, scale + spacing);
+            rectTransform.anchoredPosition = topObject.anchoredPosition + new Vector2(0, cellHeight + spacing);
             topObject = rectTransform;
             bottomObject = transform.parent.GetChild((transform.GetSiblingIndex() + transform.parent.childCount - 1) % transform.parent.childCount).GetComponent<RectTransform>();
         }

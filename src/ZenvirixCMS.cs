@@ -823,11 +823,11 @@ public class ZenvirixCMS : MonoBehaviour
 	public void OnPermissionStatus(string message)
 	{
 		// Expects "STATUS#PERMISSION", for example "GRANTED#CAMERA"; a message with no '#' throws.
-		string message_1 = message.Split('#')[0];
-		string message_2 = message.Split('#')[1];
-		if (message_1 == "GRANTED")
+		string status = message.Split('#')[0];
+		string permission = message.Split('#')[1];
+		if (status == "GRANTED")
 		{
-			switch(message_2)
+			switch(permission)
 			{
 				case "CAMERA":
 					switch (GlobalVariables.currentModule)
@@ -862,9 +862,9 @@ public class ZenvirixCMS : MonoBehaviour
 					break;
 			}
 		}
-		else if(message_1 == "DENIED")
+		else if(status == "DENIED")
 		{
-			switch(message_2)
+			switch(permission)
 			{
 			case "CAMERA":
 				switch (GlobalVariables.currentModule)
